@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as Program does, on a save file of the test's own, and runs frames.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".prefs");
+
+	/// <summary>A fresh launch: the save file is read again and launch-wide flags start over.</summary>
+	protected void Launch(string scene = "Room")
+	{
+		Review.popup_flag = true;
+		Scenes.Start(prefs, scene);
+	}
+
+	protected static void Frames(int count, float seconds = 1f / 30f)
+	{
+		for (int i = 0; i < count; i++) Engine.Step(seconds);
+	}
+
+	/// <summary>Runs frames covering the given seconds of game time.</summary>
+	protected static void Play(float seconds)
+	{
+		Frames((int)Math.Ceiling(seconds * 30f) + 1);
+	}
+
+	protected static GameObject Find(string path) { return Program.Resolve(path); }
+
+	protected static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
+
+	protected static void Send(string path, string method, object value = null)
+	{
+		Engine.Send(Find(path), method, value != null, value, true);
+		Frames(1);
+	}
+
+	protected static UserData User { get { return SingletonMonoBehaviour<UserData>.Instance; } }
+
+	public virtual void Dispose()
+	{
+		File.Delete(prefs);
+	}
+}
