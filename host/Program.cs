@@ -29,6 +29,7 @@ public static class Program
 		if (words.Length == 0) return true;
 		Console.WriteLine("> " + line);
 		try {
+			Engine.StartPending();
 			switch (words[0]) {
 			case "quit":
 				return false;

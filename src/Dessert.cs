@@ -23,7 +23,7 @@ public class Dessert : MonoBehaviour {
 
 	void eatDessert () {
 		gm.akubiEat ();
-		Vector2 akubi_position = GameObject.Find ("Akubi").transform.position;
+		Vector2 akubi_position = gm.akubi.transform.position;
 		Vector3[] path = new Vector3[3];
 		// Arc from halfway to the pet, 3.5 units above it, ending 2 units above its position.
 		path[0].Set (transform.position.x + (akubi_position.x - transform.position.x) / 2f, akubi_position.y + 1.5f + 2f, 0f);

@@ -255,7 +255,7 @@ namespace UnityEngine
 		/// <summary>Clears every object and the clock, and reads the saved PlayerPrefs again.</summary>
 		public static void Reset(string prefsPath)
 		{
-			roots.Clear();
+			foreach (GameObject go in roots.ToList()) DestroyNow(go);
 			pendingDestroy.Clear();
 			coroutines.Clear();
 			pendingLevel = null;
@@ -323,12 +323,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = dt;
 			Time.time += dt;
-			foreach (MonoBehaviour mb in Behaviours()) {
-				if (mb.live && !mb.started) {
-					mb.started = true;
-					Call(mb, "Start", false, null);
-				}
-			}
+			StartPending();
 			foreach (MonoBehaviour mb in Behaviours()) {
 				if (mb.live && mb.started) Call(mb, "Update", false, null);
 			}
@@ -348,6 +343,20 @@ namespace UnityEngine
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Start for every live script that has not started; a frame does this before its Updates,
+		/// so input, which comes during the Updates, never reaches a script before its Start.
+		/// </summary>
+		public static void StartPending()
+		{
+			foreach (MonoBehaviour mb in Behaviours()) {
+				if (mb.live && !mb.started) {
+					mb.started = true;
+					Call(mb, "Start", false, null);
+				}
+			}
 		}
 
 		static List<MonoBehaviour> Behaviours()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,12 +31,36 @@ public abstract class GameTest : IDisposable
 		Frames((int)Math.Ceiling(seconds * 30f) + 1);
 	}
 
+	/// <summary>A launch with the tutorial already done.</summary>
+	protected void LaunchPastTutorial(string scene = "Room")
+	{
+		Launch();
+		User.TutorialId = 9;
+		Launch(scene);
+	}
+
 	protected static GameObject Find(string path) { return Program.Resolve(path); }
+
+	/// <summary>Input to an object, as the UI camera sends it during a frame.</summary>
+	protected static void Touch(GameObject go, string message, object value)
+	{
+		Engine.StartPending();
+		Engine.Send(go, message, true, value, false);
+		Frames(1);
+	}
+
+	protected static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
+
+	protected static int Mission(int id, string field = "AchievementNum")
+	{
+		return SingletonMonoBehaviour<MissionData>.Instance.getUserMissionData()[id][field];
+	}
 
 	protected static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
 
 	protected static void Send(string path, string method, object value = null)
 	{
+		Engine.StartPending();
 		Engine.Send(Find(path), method, value != null, value, true);
 		Frames(1);
 	}
