@@ -40,9 +40,11 @@ public static class Program
 				Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
 				return true;
 			case "send":
+				if (!Touchable(Resolve(words[1]))) return true;
 				Engine.Send(Resolve(words[1]), words[2], words.Length > 3, words.Length > 3 ? Arg(string.Join(" ", words.Skip(3))) : null, true);
 				break;
 			case "drag":
+				if (!Touchable(Resolve(words[1]))) return true;
 				Drag(Resolve(words[1]), Float(words[2]), Float(words[3]), words.Length > 4 ? Resolve(words[4]) : null);
 				break;
 			case "type":
@@ -61,6 +63,17 @@ public static class Program
 		}
 		// A scene loaded at the end of the frame gets its first frame too.
 		if (Engine.Step(FrameTime)) Engine.Step(FrameTime);
+		return true;
+	}
+
+	// A finger reaches only an object on screen, and a disabled button ignores it.
+	static bool Touchable(GameObject go)
+	{
+		UIButton button = go.GetComponent<UIButton>();
+		if (!go.activeInHierarchy || button != null && !button.isEnabled) {
+			Console.WriteLine("(" + go.name + " is " + (go.activeInHierarchy ? "disabled" : "not on screen") + ")");
+			return false;
+		}
 		return true;
 	}
 

@@ -61,7 +61,7 @@ public class RoomTests : GameTest
 		Play(2f);
 
 		Assert.Empty(Tagged("Food"));
-		int[] expected = new int[7];
+		int[] expected = new int[Room.mstIngredient.Count];
 		foreach (Food f in foods) expected[f.foodId]++;
 		Assert.Equal(expected, EncryptedPlayerPrefs.GetIntArray("User_IngredientIds"));
 		Assert.Equal(expected[0], Mission(0));
