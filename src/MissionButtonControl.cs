@@ -59,8 +59,12 @@ public class MissionButtonControl : MonoBehaviour {
 		else if (mission_list [id] ["reward_type"] == "2") {
 			int reward_item_id = int.Parse (mission_list [id] ["reward_item_id"]);
 			int[] u_metamorphosis_list = EncryptedPlayerPrefs.GetIntArray ("User_ItemIds");
-			// The saved array is indexed without a length check, so reward_item_id must be below
-			// its stored length.
+			// The saved array is widened so that reward_item_id fits; its values are kept.
+			if (u_metamorphosis_list.Length <= reward_item_id) {
+				int[] tmp = new int[reward_item_id + 1];
+				System.Array.Copy (u_metamorphosis_list, tmp, u_metamorphosis_list.Length);
+				u_metamorphosis_list = tmp;
+			}
 			u_metamorphosis_list [reward_item_id] = 1;
 			EncryptedPlayerPrefs.SetIntArray ("User_ItemIds", u_metamorphosis_list);
 			EncryptedPlayerPrefs.Save ();
