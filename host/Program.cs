@@ -48,6 +48,7 @@ public static class Program
 				Drag(Resolve(words[1]), Float(words[2]), Float(words[3]), words.Length > 4 ? Resolve(words[4]) : null);
 				break;
 			case "type":
+				if (!Touchable(Resolve(words[1]))) return true;
 				Resolve(words[1]).GetComponent<UIInput>().value = string.Join(" ", words.Skip(2));
 				break;
 			case "show":

@@ -303,6 +303,12 @@ public class InfoManager : MonoBehaviour {
 					GameObject.Find("ItemTextLabel").GetComponent<UILabel>().text = "x" + data["amount"];
 
 					int[] chagesItemIds = EncryptedPlayerPrefs.GetIntArray("User_ChagesItemIds");
+					List<Dictionary<string,string>> items = DataManager.GetDataWithLabel("m_charges_item");
+					if (chagesItemIds.Length < items.Count) {
+						int[] tmp = new int[items.Count];
+						Array.Copy(chagesItemIds, tmp, chagesItemIds.Length);
+						chagesItemIds = tmp;
+					}
 					chagesItemIds[itemId] += int.Parse(data["amount"]);
 					EncryptedPlayerPrefs.SetIntArray("User_ChagesItemIds", chagesItemIds);
 					EncryptedPlayerPrefs.Save();
