@@ -19,6 +19,7 @@ public static class Program
 		Scenes.Start(Environment.GetEnvironmentVariable("GAME_PREFS") ?? "game.prefs", args.Length > 0 ? args[0] : "Room");
 		string line;
 		while ((line = Console.ReadLine()) != null && Run(line.Trim())) { }
+		Engine.Quit();
 	}
 
 	/// <summary>Runs one command; false for quit.</summary>

@@ -255,7 +255,7 @@ namespace UnityEngine
 		/// <summary>Clears every object and the clock, and reads the saved PlayerPrefs again.</summary>
 		public static void Reset(string prefsPath)
 		{
-			foreach (GameObject go in roots.ToList()) DestroyNow(go);
+			Quit();
 			pendingDestroy.Clear();
 			coroutines.Clear();
 			pendingLevel = null;
@@ -263,6 +263,15 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			PlayerPrefs.Open(prefsPath);
+		}
+
+		/// <summary>As the app quits: OnApplicationQuit, then every object is destroyed.</summary>
+		public static void Quit()
+		{
+			foreach (MonoBehaviour mb in Behaviours()) {
+				if (mb.live) Call(mb, "OnApplicationQuit", false, null);
+			}
+			foreach (GameObject go in roots.ToList()) DestroyNow(go);
 		}
 
 		/// <summary>Builds objects; Awake and OnEnable run once the whole build is done.</summary>
