@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { POST }
 }
 
 public delegate void InitDelegate();
@@ -15,7 +15,6 @@ public delegate void FacebookDelegate(FBResult result);
 public class FBResult
 {
 	public string Error;
-	public string Text = "";
 }
 
 public static class FB

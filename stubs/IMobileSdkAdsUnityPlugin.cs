@@ -12,7 +12,7 @@ public class IMobileIconParams
 
 public static class IMobileSdkAdsUnityPlugin
 {
-	public enum AdType { Banner, Icon }
+	public enum AdType { Icon }
 
 	public static readonly List<string> registered = new List<string>();
 	public static readonly List<string> started = new List<string>();

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		internal Object RawCopy() { return (Object)MemberwiseClone(); }
 
@@ -152,9 +151,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string typeName) { return gameObject.GetComponent(typeName); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
@@ -177,8 +174,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, live;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Call(this, methodName, false, null, false)); }
+		public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, false, null, false)); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -566,8 +562,8 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.WriteLine("ERROR: " + message); }
 	}
 
-	public enum SystemLanguage { English, Japanese, French, German, Chinese, Korean, Spanish }
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor }
+	public enum SystemLanguage { English, Japanese }
+	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public static class Application
 	{
@@ -638,7 +634,6 @@ namespace UnityEngine
 	{
 		public Vector3 eulerAngles;
 		public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
-		public override string ToString() { return eulerAngles.ToString(); }
 	}
 
 	public struct Color
@@ -719,31 +714,15 @@ namespace UnityEngine
 				: new Dictionary<string, string>();
 		}
 
-		public static void SetInt(string key, int value) { values[key] = "i" + value.ToString(CultureInfo.InvariantCulture); }
-		public static void SetFloat(string key, float value) { values[key] = "f" + value.ToString("R", CultureInfo.InvariantCulture); }
-		public static void SetString(string key, string value) { values[key] = "s" + value; }
-
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			string v;
-			return values.TryGetValue(key, out v) && v[0] == 'i' ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			string v;
-			return values.TryGetValue(key, out v) && v[0] == 'f' ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
-		}
+		public static void SetString(string key, string value) { values[key] = value; }
 
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v;
-			return values.TryGetValue(key, out v) && v[0] == 's' ? v.Substring(1) : defaultValue;
+			return values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save()
 		{
