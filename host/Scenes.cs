@@ -8,6 +8,9 @@ using UnityEngine;
 
 public static class Scenes
 {
+	// The objects laid out in NGUI pixels (a pixel is a thousandth of a world unit here).
+	static readonly Vector3 Pixels = new Vector3(0.001f, 0.001f, 1f);
+
 	/// <summary>A fresh start of the game: saved progress is read from prefsPath.</summary>
 	public static void Start(string prefsPath, string firstScene)
 	{
@@ -51,6 +54,7 @@ public static class Scenes
 		area.width = 2000;
 		area.height = 1500;
 		area.transform.localPosition = new Vector3(-1f, -1f, 0f);
+		area.transform.localScale = Pixels;
 		for (int i = 0; i < 20; i++) {
 			Obj("AkubiMoveArea/Akubi_" + i, typeof(Animator), typeof(UI2DSprite));
 		}
@@ -62,8 +66,10 @@ public static class Scenes
 		Obj("Coin/CoinText", typeof(UILabel));
 		Obj("Wall", typeof(UI2DSprite));
 		Obj("Floor", typeof(UI2DSprite));
-		Obj("Table", typeof(UI2DSprite)).transform.localPosition = new Vector3(0f, -2f, 0f);
-		Obj("Food pop area");
+		Transform table = Obj("Table", typeof(UI2DSprite)).transform;
+		table.localPosition = new Vector3(0f, -2f, 0f);
+		table.localScale = Pixels;
+		Obj("Food pop area").transform.localScale = Pixels;
 		rm.metamorphosisWindow = Obj("MetamorphosisWindow");
 		Obj("MetamorphosisWindow/AkubiTo", typeof(UI2DSprite));
 		Obj("MetamorphosisWindow/AkubiName", typeof(UILabel));
@@ -72,6 +78,7 @@ public static class Scenes
 		rm.openingWindow = Obj("OpeningWindow");
 		rm.openingWindow.SetActive(false);
 		rm.tutorialWindow = Obj("Tutorial");
+		rm.tutorialWindow.transform.localScale = Pixels;
 		Obj("Tutorial/Yubi");
 		Obj("Tutorial/Label", typeof(UILabel));
 		rm.tutorialWindow.SetActive(false);
@@ -83,9 +90,6 @@ public static class Scenes
 		review.reviewPopup = Obj("Review/ReviewPopup");
 		Obj("Review/ReviewPopup/ReviewPopupLabel", typeof(UILabel));
 		Obj("Dessert", typeof(Dessert), typeof(UI2DSprite)).transform.localPosition = new Vector3(-2.5f, -3f, 0f);
-		foreach (Transform t in new[] { "AkubiMoveArea", "Food pop area", "Table", "Tutorial" }.Select(n => Engine.Roots.First(r => r.name == n).transform)) {
-			t.localScale = new Vector3(0.001f, 0.001f, 1f);
-		}
 	}
 
 	static void MakeSweets()

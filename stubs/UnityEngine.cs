@@ -469,9 +469,7 @@ namespace UnityEngine
 				map[c] = copy;
 			}
 			foreach (Transform child in src.transform.children) {
-				GameObject childCopy = Copy(child.gameObject, map);
-				go.transform.children.Add(childCopy.transform);
-				typeof(Transform).GetField("mParent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(childCopy.transform, go.transform);
+				Copy(child.gameObject, map).transform.parent = go.transform;
 			}
 			return go;
 		}
