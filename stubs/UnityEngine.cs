@@ -284,12 +284,12 @@ namespace UnityEngine
 
 		public static void LoadNow(string level)
 		{
-			foreach (GameObject go in roots.Where(r => !r.keep).ToList()) DestroyNow(go);
 			Action build;
 			if (!scenes.TryGetValue(level, out build)) {
 				Debug.LogError("Level '" + level + "' couldn't be loaded");
 				return;
 			}
+			foreach (GameObject go in roots.Where(r => !r.keep).ToList()) DestroyNow(go);
 			Application.loadedLevelName = level;
 			Build(build);
 		}
