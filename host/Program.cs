@@ -31,6 +31,11 @@ public static class Program
 		Console.WriteLine("> " + line);
 		try {
 			Engine.StartPending();
+			GameObject target = null;
+			if (words[0] == "send" || words[0] == "drag" || words[0] == "type") {
+				target = Resolve(words[1]);
+				if (!Touchable(target)) return true;
+			}
 			switch (words[0]) {
 			case "quit":
 				return false;
@@ -41,16 +46,13 @@ public static class Program
 				Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
 				return true;
 			case "send":
-				if (!Touchable(Resolve(words[1]))) return true;
-				Engine.Send(Resolve(words[1]), words[2], words.Length > 3, words.Length > 3 ? Arg(string.Join(" ", words.Skip(3))) : null, true);
+				Engine.Send(target, words[2], words.Length > 3, words.Length > 3 ? Arg(string.Join(" ", words.Skip(3))) : null, true);
 				break;
 			case "drag":
-				if (!Touchable(Resolve(words[1]))) return true;
-				Drag(Resolve(words[1]), Float(words[2]), Float(words[3]), words.Length > 4 ? Resolve(words[4]) : null);
+				Drag(target, Float(words[2]), Float(words[3]), words.Length > 4 ? Resolve(words[4]) : null);
 				break;
 			case "type":
-				if (!Touchable(Resolve(words[1]))) return true;
-				Resolve(words[1]).GetComponent<UIInput>().value = string.Join(" ", words.Skip(2));
+				target.GetComponent<UIInput>().value = string.Join(" ", words.Skip(2));
 				break;
 			case "show":
 				foreach (GameObject go in words.Length > 1 ? new[] { Resolve(words[1]) } : Engine.Roots) Show(go, "");
