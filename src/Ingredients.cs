@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -28,10 +29,10 @@ public class Ingredients : MonoBehaviour
 		transform.position = transform.position + (Vector3)delta;
 	}
 
-	void OnPress(bool isDown)
+	IEnumerator OnPress(bool isDown)
 	{
 		if (isDown) {
-			return;
+			yield break;
 		}
 		GameObject gamemanager = GameObject.Find("GameManager");
 		MakeSweetsManager msm = gamemanager.GetComponent<MakeSweetsManager>();
@@ -50,22 +51,23 @@ public class Ingredients : MonoBehaviour
 		}
 		if (slot == 0) {
 			transform.position = start_position;
-			return;
+			yield break;
 		}
 		// The slot's previous box goes back first.
 		gamemanager.SendMessage("Change_Select_Ingredient", slot);
+		transform.position = slot == 1 ? select1 : select2;
+		// The slot stays empty for one frame, so the manager's Update drops the old pair's result.
+		yield return null;
 		if (slot == 1) {
 			msm.select1_id = id;
 			msm.select1_num = num;
-			transform.position = select1;
 		} else {
 			msm.select2_id = id;
 			msm.select2_num = num;
-			transform.position = select2;
 		}
 		select = slot;
 		gamemanager.SendMessage(slot == 1 ? "Change_select1_flag" : "Change_select2_flag", true);
-		// Both slots may have been filled before, so the pair is checked again at once.
+		// A full pair is checked afresh at once, in the frame the slot is filled.
 		if (msm.Get_select1_flag() && msm.Get_select2_flag()) {
 			gamemanager.SendMessage("Check_makesweets");
 		}

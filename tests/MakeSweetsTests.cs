@@ -95,6 +95,25 @@ public class MakeSweetsTests : GameTest
 	}
 
 	[Fact]
+	public void ABoxDroppedOnAFilledSlotMakesTheNewPair()
+	{
+		Open(2, 3, 0, 0, 0, 0, 2);
+		Drop("0", "Select1");
+		Drop("6", "Select2");
+		Assert.Equal(1, Manager.canmake_sweets_id);
+
+		// 1 and 6 have no recipe: one of each goes into the failed sweet.
+		Drop("1", "Select1");
+		Assert.Equal(0, Box("0").select);
+		Send("MakeSweetsButton", "Click");
+		Play(1f);
+		Assert.Equal("sweets_1_0", Get<UI2DSprite>("Mask_Result/Sweets").sprite2D.name);
+		Assert.Equal(0, EncryptedPlayerPrefs.GetIntArray("User_SweetsIds")[1]);
+		Assert.Equal(new[] { 2, 2, 0, 0, 0, 0, 1 }, EncryptedPlayerPrefs.GetIntArray("User_IngredientIds").Take(7));
+		Assert.Equal(0, Engine.ExceptionCount);
+	}
+
+	[Fact]
 	public void MakingRollsEachBatchAndSavesTheStocksTheRecipeAndThePair()
 	{
 		Open(0, 80, 40);
