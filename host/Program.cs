@@ -70,15 +70,17 @@ public static class Program
 		return true;
 	}
 
-	// A finger reaches only an object on screen, and a disabled button ignores it.
-	static bool Touchable(GameObject go)
+	/// <summary>
+	/// A finger reaches only an object on screen: active and not scaled to nothing (a closed popup),
+	/// and a disabled button ignores it. Says why when it refuses.
+	/// </summary>
+	public static bool Touchable(GameObject go)
 	{
 		UIButton button = go.GetComponent<UIButton>();
-		if (!go.activeInHierarchy || button != null && !button.isEnabled) {
-			Console.WriteLine("(" + go.name + " is " + (go.activeInHierarchy ? "disabled" : "not on screen") + ")");
-			return false;
-		}
-		return true;
+		Vector3 scale = go.transform.lossyScale;
+		string refused = !go.activeInHierarchy ? "not on screen" : scale.x == 0f || scale.y == 0f ? "scaled to nothing" : button != null && !button.isEnabled ? "disabled" : null;
+		if (refused != null) Console.WriteLine("(" + go.name + " is " + refused + ")");
+		return refused == null;
 	}
 
 	// Frames at real speed, so that timers read from the clock move too.

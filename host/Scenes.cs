@@ -152,7 +152,10 @@ public static class Scenes
 		Child(entry, "Figure", typeof(UI2DSprite));
 
 		Obj("GameManager", typeof(PictureBookManager)).GetComponent<PictureBookManager>().DetailWindowPrefab = entry;
-		Obj("ScrollViewGrid", typeof(UIGrid)).GetComponent<UIGrid>().maxPerLine = 4;
+		// On screen at x -2400, where closing the detail puts it back.
+		UIGrid grid = Obj("ScrollViewGrid", typeof(UIGrid)).GetComponent<UIGrid>();
+		grid.maxPerLine = 4;
+		grid.transform.localPosition = new Vector3(-2400f, 0f, 0f);
 		Obj("CompleteLabel", typeof(UILabel));
 		Obj("TextLabel", typeof(UILabel));
 		Popup("PopUpDetail");

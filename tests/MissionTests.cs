@@ -63,6 +63,7 @@ public class MissionTests : GameTest
 		Assert.Equal(new[] { 0, 1, 4, 5 }, Rows().Select(r => r.id));
 		Send("MissionButtons", "Click_CompleteButton");
 		Assert.Equal(new[] { 2, 3 }, Rows().Select(r => r.id));
+		Send("Scroll View/Table/MissionRow(Clone)#2", "Click_MissonButton");
 		Send("PopUpDetail/CloseButton", "Click_PopUpDetail_CloseButton");
 		Frames(1);
 		Assert.Equal(new[] { 2, 3 }, Rows().Select(r => r.id));
@@ -74,6 +75,8 @@ public class MissionTests : GameTest
 	public void TheDetailPopupOffersTheRewardOnlyWhenItIsDue()
 	{
 		OpenWithProgress();
+		// A closed popup's button is out of reach.
+		Program.Run("send PopUpDetail/RecieveButton Click_PopUpDetail_RecieveButton");
 		Send("Scroll View/Table/MissionRow(Clone)#3", "Click_MissonButton");
 		Assert.Equal("×5", Get<UILabel>("PopUpDetail/RewardLabel").text);
 		Assert.Equal("accounting_items_0_4", Get<UI2DSprite>("PopUpDetail/DetailFigure").sprite2D.name);
@@ -85,7 +88,10 @@ public class MissionTests : GameTest
 			Send("Scroll View/Table/MissionRow(Clone)#" + id, "Click_MissonButton");
 			Assert.False(Get<UIButton>("PopUpDetail/RecieveButton").isEnabled);
 			Assert.Equal("main_1_0", Get<UI2DSprite>("PopUpDetail/RecieveButton").sprite2D.name);
+			Program.Run("send PopUpDetail/RecieveButton Click_PopUpDetail_RecieveButton");
 		}
+		Assert.Equal(0, User.Coin);
+		Assert.Equal(new[] { 0, 0, 1 }, Missions.getUserMissionData().Take(3).Select(m => m["RewardFlg"]));
 	}
 
 	[Fact]
@@ -100,9 +106,12 @@ public class MissionTests : GameTest
 		Missions.setItem(1, 0);
 		Missions.setItem(2, 2);
 		Missions.setItem(4, 1);
-		Missions.setItem(8, 60);
+		Missions.setItem(8, 50);
 		Launch("Mission");
 
+		// Exactly the coins asked for achieve the mission.
+		Receive(3);
+		Assert.Equal(5, User.Ticket);
 		Receive(0);
 		Assert.Equal(100, User.Coin);
 		Assert.Equal(100, Missions.getUserMissionData()[5]["AchievementNum"]);
@@ -110,8 +119,6 @@ public class MissionTests : GameTest
 		Assert.Equal(new[] { 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 1 }, EncryptedPlayerPrefs.GetIntArray("User_ItemIds"));
 		Receive(2);
 		Assert.Equal(new[] { 0, 2, 0 }, EncryptedPlayerPrefs.GetIntArray("User_ChagesItemIds"));
-		Receive(3);
-		Assert.Equal(5, User.Ticket);
 		Assert.Equal(new[] { 1, 1, 1, 1, 0, 0 }, Missions.getUserMissionData().Select(m => m["RewardFlg"]));
 		Assert.Equal(1f, Rows()[3].transform.FindChild("ReceiveSprite").GetComponent<UIWidget>().alpha);
 		Assert.Equal(0, Engine.ExceptionCount);

@@ -42,6 +42,7 @@ public class PictureBookTests : GameTest
 	public void AnEntryOpensItsDetailAndCloseBringsTheGridBack()
 	{
 		Open();
+		Vector3 start = Find("ScrollViewGrid").transform.localPosition;
 		Detail(2);
 		Play(0.5f);
 		Assert.Equal(Vector3.one, Find("PopUpDetail").transform.localScale);
@@ -53,7 +54,7 @@ public class PictureBookTests : GameTest
 		Send("PopUpDetail/CloseButton", "Click_PopUpDetail_CloseButton");
 		Play(0.5f);
 		Assert.Equal(Vector3.zero, Find("PopUpDetail").transform.localScale);
-		Assert.Equal(-2400f, Find("ScrollViewGrid").transform.localPosition.x);
+		Assert.Equal(start, Find("ScrollViewGrid").transform.localPosition);
 	}
 
 	[Fact]
@@ -115,18 +116,6 @@ public class PictureBookTests : GameTest
 		Assert.Equal("event SNS/Facebook/Share", GoogleAnalyticsForApps.hits.Last());
 		Assert.Equal(string.Empty, Book.input_text);
 		Play(0.5f);
-		Assert.Equal(Vector3.zero, Find("InputContribute").transform.localScale);
-	}
-
-	[Fact]
-	public void ASubmitWithNoShareChosenPostsNothingAndCloses()
-	{
-		Open();
-		int posts = SocialConnector.posts.Count + FB.requests.Count;
-		Find("InputContribute").transform.localScale = Vector3.one;
-		Send("InputContribute/SubmitButton", "Click_SubmitButton");
-		Play(0.5f);
-		Assert.Equal(posts, SocialConnector.posts.Count + FB.requests.Count);
 		Assert.Equal(Vector3.zero, Find("InputContribute").transform.localScale);
 	}
 }

@@ -50,7 +50,7 @@ public class RoomTests : GameTest
 	{
 		LaunchPastTutorial();
 		Room.foodLastUpdateDate = DateTime.Now.AddSeconds(-15);
-		Frames(1);
+		Play(1f);
 		Food[] foods = Tagged("Food").Select(f => f.GetComponent<Food>()).ToArray();
 		UICamera.currentTouch.current = foods[1].gameObject;
 		Touch(foods[0].gameObject, "OnDrag", new Vector2(0.1f, 0f));
@@ -135,6 +135,8 @@ public class RoomTests : GameTest
 		Launch();
 		Send("GameManager", "closeOpeningWindow");
 		Assert.True(Find("Tutorial/Yubi").activeSelf);
+		// The ingredients grow in before a finger can reach them.
+		Play(1f);
 		Touch(Tagged("Food")[0], "OnPress", true);
 		Assert.Equal(2, User.TutorialId);
 		Assert.Equal("Tap the pot to make sweets!", Get<UILabel>("Tutorial/Label").text);

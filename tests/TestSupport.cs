@@ -44,8 +44,15 @@ public abstract class GameTest : IDisposable
 	/// <summary>Input to an object, as the UI camera sends it during a frame.</summary>
 	protected static void Touch(GameObject go, string message, object value)
 	{
+		Tap(go, message, true, value, false);
+	}
+
+	/// <summary>A tap that the host would refuse (hidden, closed or disabled) fails the test.</summary>
+	static void Tap(GameObject go, string message, bool hasValue, object value, bool requireReceiver)
+	{
 		Engine.StartPending();
-		Engine.Send(go, message, true, value, false);
+		Assert.True(Program.Touchable(go), go.name + " cannot be touched");
+		Engine.Send(go, message, hasValue, value, requireReceiver);
 		Frames(1);
 	}
 
@@ -60,9 +67,7 @@ public abstract class GameTest : IDisposable
 
 	protected static void Send(string path, string method, object value = null)
 	{
-		Engine.StartPending();
-		Engine.Send(Find(path), method, value != null, value, true);
-		Frames(1);
+		Tap(Find(path), method, value != null, value, true);
 	}
 
 	protected static UserData User { get { return SingletonMonoBehaviour<UserData>.Instance; } }
