@@ -290,7 +290,6 @@ namespace UnityEngine
 				return;
 			}
 			foreach (GameObject go in roots.Where(r => !r.keep).ToList()) DestroyNow(go);
-			Application.loadedLevelName = level;
 			Build(build);
 		}
 
@@ -567,7 +566,6 @@ namespace UnityEngine
 	{
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static string loadedLevelName = "";
 		public static readonly List<string> openedURLs = new List<string>();
 
 		// At the end of the frame: the old scene goes (but for DontDestroyOnLoad objects) and the named one is built.

@@ -28,6 +28,7 @@ public class AdsTests : GameTest
 		Assert.Equal("-/-", Shown);
 		Ads.showAll();
 		Send("Tsubo", "Click");
+		Assert.Equal("17-2", UnityEngine.Object.FindObjectsOfType<AudioSource>()[1].clip.name);
 		Assert.Equal("banner/-", Shown);
 		Frames(2);
 		Ads.showAll();

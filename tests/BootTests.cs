@@ -1,28 +1,9 @@
 using System.IO;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 public class BootTests : GameTest
 {
-	[Fact]
-	public void FreshStartShowsTheOpeningAndClosingItStartsTheTutorial()
-	{
-		Launch();
-		Assert.Equal("Room", Application.loadedLevelName);
-		Assert.True(Find("OpeningWindow").activeSelf);
-		Assert.Equal(0, User.TutorialId);
-
-		Send("GameManager", "closeOpeningWindow");
-		Frames(1);
-
-		Assert.Equal(1, User.TutorialId);
-		Assert.False(Find("OpeningWindow").activeSelf);
-		Assert.Equal("Tap the ingredients to drop them in the pot!", Get<UILabel>("Tutorial/Label").text);
-		Assert.Equal(10, GameObject.FindGameObjectsWithTag("Food").Length);
-		Assert.Equal(0, Engine.ExceptionCount);
-	}
-
 	[Fact]
 	public void ProgressSurvivesARestartAndIsSavedEncrypted()
 	{

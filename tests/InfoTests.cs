@@ -32,6 +32,7 @@ public class InfoTests : GameTest
 		Assert.False(Find("SoundEffect/ImageButtonOn").activeSelf);
 		Send("GameManager", "onClickRoom");
 		Frames(1);
+		Assert.NotNull(Get<RoomManager>("GameManager"));
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("17-2", 1f);
 		Assert.False(Sources[0].isPlaying);
 		Assert.False(Sources[1].isPlaying);
@@ -101,15 +102,6 @@ public class InfoTests : GameTest
 		Assert.True(Find("RewardCodeErrorWindow").activeSelf);
 		Assert.Equal(100, User.Coin);
 		Assert.Equal(0, Engine.ExceptionCount);
-	}
-
-	[Fact]
-	public void TheRoomButtonGoesBackToTheRoom()
-	{
-		Launch("Info");
-		Send("GameManager", "onClickRoom");
-		Frames(1);
-		Assert.Equal("Room", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -31,11 +31,6 @@ public class MakeSweetsTests : GameTest
 		Touch(box, "OnPress", false);
 	}
 
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True(Vector3.Distance(expected, actual) < 0.001f, expected + " != " + actual);
-	}
-
 	void Make(string first, string second)
 	{
 		Drop(first, "Select1");
@@ -135,7 +130,7 @@ public class MakeSweetsTests : GameTest
 		Assert.Equal("sweets_1_2", Get<UI2DSprite>("Mask_Result/Sweets").sprite2D.name);
 		Send("Mask_Result/ResultButton", "Result_Click");
 		Frames(1);
-		Assert.Equal("Room", Application.loadedLevelName);
+		Assert.NotNull(Get<RoomManager>("GameManager"));
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
 
@@ -166,7 +161,7 @@ public class MakeSweetsTests : GameTest
 
 		Send("Mask_Result/ResultButton", "Result_Click");
 		Frames(1);
-		Assert.Equal("MakeSweets", Application.loadedLevelName);
+		Assert.NotNull(Get<MakeSweetsManager>("GameManager"));
 		Assert.True(UnityEngine.Object.FindObjectsOfType<AudioSource>()[0].isPlaying);
 	}
 
@@ -200,34 +195,5 @@ public class MakeSweetsTests : GameTest
 		Play(0.5f);
 		Assert.False(Find("Mask").activeSelf);
 		Assert.Equal(Vector3.zero, Find("PopUpRecipe").transform.localScale);
-	}
-
-	[Fact]
-	public void TheTutorialStepUsesAFixedStockAndAlwaysSucceeds()
-	{
-		Launch();
-		User.TutorialId = 3;
-		Launch("MakeSweets");
-		Frames(1);
-		Assert.Equal(new[] { "2", "2" }, Tagged("Ingredient").Select(b => b.transform.FindChild("NumLabel").GetComponent<UILabel>().text));
-		Assert.Equal("Drag the ingredients onto the plates!", Get<UILabel>("Tutorial/TutorialText/Label").text);
-		Vector3 start = Find("Tutorial/Finger").transform.position;
-		Play(1.2f);
-		Assert.NotEqual(start, Find("Tutorial/Finger").transform.position);
-
-		Drop("0", "Select1");
-		Drop("6", "Select2");
-		Frames(1);
-		Assert.False(Find("Tutorial/Finger").activeSelf);
-		Assert.Equal("Make the sweets and feed them to your pet!", Get<UILabel>("Tutorial/TutorialText/Label").text);
-		Send("MakeSweetsButton", "Click");
-		Assert.Equal(4, User.TutorialId);
-		Assert.Equal(2, EncryptedPlayerPrefs.GetIntArray("User_SweetsIds")[1]);
-		Assert.Equal(0, EncryptedPlayerPrefs.GetIntArray("User_IngredientIds").Sum());
-		Play(1f);
-		Send("Mask_Result/ResultButton", "Result_Click");
-		Frames(2);
-		Assert.True(Find("Tutorial").activeSelf);
-		Assert.Equal(2, Tagged("Sweets").Length);
 	}
 }

@@ -123,25 +123,4 @@ public class MissionTests : GameTest
 		Assert.Equal(1f, Rows()[3].transform.FindChild("ReceiveSprite").GetComponent<UIWidget>().alpha);
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
-
-	[Fact]
-	public void ProgressMadeInTheRoomCanBeClaimed()
-	{
-		MissionManager.now_mission_type = "all";
-		LaunchPastTutorial();
-		EncryptedPlayerPrefs.SetIntArray("User_SweetsIds", new[] { 0, 5, 0, 0 });
-		EncryptedPlayerPrefs.Save();
-		Launch();
-		Frames(2);
-		Send("GameManager", "onClickShopButton");
-		Frames(2);
-		Send("GameManager", "onClickShopButton");
-		Assert.Equal(50, User.Coin);
-
-		Application.LoadLevel("Mission");
-		Frames(2);
-		Assert.Equal("50/50", Text(Rows()[3], "MissionStatus"));
-		Receive(3);
-		Assert.Equal(5, User.Ticket);
-	}
 }

@@ -64,7 +64,7 @@ public class PictureBookTests : GameTest
 		Detail(2);
 		Send("PopUpDetail/TransformButton", "Click_PopUpDetail_TransformButton");
 		Frames(1);
-		Assert.Equal("Room", Application.loadedLevelName);
+		Assert.NotNull(Get<RoomManager>("GameManager"));
 		Assert.True(Find("MetamorphosisWindow").activeSelf);
 		Assert.Equal("かしこ", Get<UILabel>("MetamorphosisWindow/AkubiName").text);
 		Play(6f);

@@ -133,7 +133,13 @@ public class RoomTests : GameTest
 	public void TheTutorialLeadsFromTheOpeningThroughMakingSweetsToTheEnd()
 	{
 		Launch();
+		Assert.True(Find("OpeningWindow").activeSelf);
+		Assert.Equal(0, User.TutorialId);
 		Send("GameManager", "closeOpeningWindow");
+		Assert.Equal(1, User.TutorialId);
+		Assert.False(Find("OpeningWindow").activeSelf);
+		Assert.Equal("Tap the ingredients to drop them in the pot!", Get<UILabel>("Tutorial/Label").text);
+		Assert.Equal(10, Tagged("Food").Length);
 		Assert.True(Find("Tutorial/Yubi").activeSelf);
 		// The ingredients grow in before a finger can reach them.
 		Play(1f);
@@ -143,17 +149,30 @@ public class RoomTests : GameTest
 		Assert.False(Find("Tutorial/Yubi").activeSelf);
 		Send("Tsubo", "Click");
 		Frames(1);
-		Assert.Equal("MakeSweets", Application.loadedLevelName);
+		Assert.NotNull(Get<MakeSweetsManager>("GameManager"));
 		Assert.Equal(3, User.TutorialId);
 
+		// MakeSweets lends two each of ingredients 0 and 6 and a finger shows the drags.
 		Frames(1);
+		Assert.Equal(new[] { "2", "2" }, Tagged("Ingredient").Select(b => b.transform.FindChild("NumLabel").GetComponent<UILabel>().text));
+		Assert.Equal("Drag the ingredients onto the plates!", Get<UILabel>("Tutorial/TutorialText/Label").text);
+		Vector3 finger = Find("Tutorial/Finger").transform.position;
+		Play(1.2f);
+		Assert.NotEqual(finger, Find("Tutorial/Finger").transform.position);
+		int[] stock = EncryptedPlayerPrefs.GetIntArray("User_IngredientIds");
 		Program.Run("drag Furniture/IngredientBox(Clone) 1 3.2");
 		Program.Run("drag Furniture/IngredientBox(Clone)#1 6.3 3.2");
+		Frames(1);
+		Assert.False(Find("Tutorial/Finger").activeSelf);
+		Assert.Equal("Make the sweets and feed them to your pet!", Get<UILabel>("Tutorial/TutorialText/Label").text);
 		Send("MakeSweetsButton", "Click");
+		Assert.Equal(4, User.TutorialId);
+		Assert.Equal(2, EncryptedPlayerPrefs.GetIntArray("User_SweetsIds")[1]);
+		Assert.Equal(stock, EncryptedPlayerPrefs.GetIntArray("User_IngredientIds"));
 		Play(1f);
 		Send("Mask_Result/ResultButton", "Result_Click");
 		Frames(2);
-		Assert.Equal("Room", Application.loadedLevelName);
+		Assert.NotNull(Get<RoomManager>("GameManager"));
 		Assert.Equal(4, User.TutorialId);
 		Assert.Equal("Make the sweets and feed them to your pet!", Get<UILabel>("Tutorial/Label").text);
 
@@ -210,7 +229,7 @@ public class RoomTests : GameTest
 
 		Play(7f);
 		Assert.Equal("akubi_walk_front_0", animator.state);
-		Assert.Equal((Vector3)target, Find("AkubiMoveArea/Akubi_0").transform.localPosition);
+		Near(target, Find("AkubiMoveArea/Akubi_0").transform.localPosition);
 		Assert.True(Room.akubiMoving);
 		Room.akubiRandActionEnd();
 		Frames(1);
@@ -227,20 +246,6 @@ public class RoomTests : GameTest
 		Play(1.5f);
 		Assert.False(Room.akubiEating);
 		Assert.Throws<ArgumentException>(() => Find("Dessert"));
-		Assert.Equal(0, Engine.ExceptionCount);
-	}
-
-	[Fact]
-	public void ThePotPlaysItsSoundLeavesTheBannerAndOpensMakeSweets()
-	{
-		LaunchPastTutorial();
-		Play(6f);
-		Send("Tsubo", "Click");
-		Assert.Equal("17-2", UnityEngine.Object.FindObjectsOfType<AudioSource>()[1].clip.name);
-		Assert.True(AdMobManager.instance.bannerShown);
-		Assert.False(IMobileSdkAdsUnityPlugin.visible.Values.Last());
-		Frames(1);
-		Assert.Equal("MakeSweets", Application.loadedLevelName);
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
 

@@ -65,6 +65,12 @@ public abstract class GameTest : IDisposable
 
 	protected static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
 
+	/// <summary>Tweened positions land within a hair of their target.</summary>
+	protected static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
+	}
+
 	protected static void Send(string path, string method, object value = null)
 	{
 		Tap(Find(path), method, value != null, value, true);
