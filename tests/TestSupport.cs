@@ -68,7 +68,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Tweened positions land within a hair of their target.</summary>
 	protected static void Near(Vector3 expected, Vector3 actual)
 	{
-		Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
+		Assert.True(Vector3.Distance(expected, actual) < 0.001f, expected + " != " + actual);
 	}
 
 	protected static void Send(string path, string method, object value = null)
