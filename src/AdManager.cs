@@ -45,8 +45,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 	}
 
 	public void OnDestroy() {
-		// Ends the analytics session. Reading ga.analytics may connect first when autoConnect is
-		// on.
+		// The instance that lives on ends the analytics session; a duplicate leaves it running.
+		// Reading ga.analytics may connect first when autoConnect is on.
+		if (this != SingletonMonoBehaviour<AdManager>.Instance) {
+			return;
+		}
 		ga.analytics.TrackSession (false);
 	}
 	

@@ -659,7 +659,7 @@ public class MakeSweetsManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// 0 hides both widgets; 1 shows the sweet.
+	/// 0 hides both widgets; 1 shows the sweet; 2 shows the question mark.
 	/// </summary>
 	private void Change_result(int type)
 	{
@@ -671,7 +671,7 @@ public class MakeSweetsManager : MonoBehaviour {
 			question.alpha = 0f;
 		} else if (type == 2) {
 			sweets.alpha = 0f;
-			question.alpha = 0f;
+			question.alpha = 100f;
 		}	
 	}
 

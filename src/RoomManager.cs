@@ -401,14 +401,14 @@ public class RoomManager : MonoBehaviour
         
 		int ingredientId = 0;
         // This rolls into the summed weights that makeValidityIngredient has just rebuilt. The
-        // first ingredient whose running total reaches the roll is picked. If none is found,
+        // first ingredient whose running total exceeds the roll is picked. If none is found,
         // ingredientId stays 0.
         int rand = UnityEngine.Random.Range(0, ingredientWeightMax);
         int _weightTotal = 0;
         foreach (var item in _mstIngredient)
         {
 	        _weightTotal += int.Parse(item["weight"]);
-	        if (_weightTotal >= rand) {
+	        if (_weightTotal > rand) {
 	            ingredientId = int.Parse(item["id"]);
 	            break;
 	        }
@@ -441,7 +441,7 @@ public class RoomManager : MonoBehaviour
 		        continue;
 	        }
 	        int weight = int.Parse(_data["weight"]);
-	        if (!_data["disp_start_date"].Equals(String.Empty) && !_data["disp_start_date"].Equals("disp_end_date")) {
+	        if (!_data["disp_start_date"].Equals(String.Empty) && !_data["disp_start_date"].Equals(_data["disp_end_date"])) {
 	            string[] _start = _data["disp_start_date"].Split(':');
 	            string[] _end = _data["disp_end_date"].Split(':');
 	            if (_start.Length == 2 && _end.Length == 2) {

@@ -96,6 +96,9 @@ public class MakeSweetsTests : GameTest
 		Drop("0", "Select1");
 		Drop("6", "Select2");
 		Assert.Equal(1, Manager.canmake_sweets_id);
+		// A pair not made before shows the question mark, not the sweet.
+		Assert.Equal(1f, Get<UI2DSprite>("Result/Question").alpha);
+		Assert.Equal(0f, Get<UI2DSprite>("Result/Sweets").alpha);
 
 		// 1 and 6 have no recipe: one of each goes into the failed sweet.
 		Drop("1", "Select1");
