@@ -172,7 +172,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 	}
 
 	/// <summary>
-	/// パーティクラックに対応
+	/// PartyTrackに対応
 	/// </summary>
 	public void setPartytrack() {
 		Debug.Log ("setPartytrack Android");

@@ -10,8 +10,8 @@ public static class DataManager {
 	
 	// データファイル読み込み
 	public static List<string[]> GetData(string filename) {
-		TextAsset SQLFile = Resources.Load ("Data/" + filename) as TextAsset;
-		StringReader reader = new StringReader(SQLFile.text);
+		TextAsset csvFile = Resources.Load ("Data/" + filename) as TextAsset;
+		StringReader reader = new StringReader(csvFile.text);
 		List<string[]> ret = new List<string[]>();
 		// Peek returns -1 at the end of the text. An empty line still adds a row holding one empty
 		// field.
@@ -32,8 +32,8 @@ public static class DataManager {
 		if(_cache.ContainsKey(filename)) {
 			return _cache[filename];
 		}
-		TextAsset SQLFile = Resources.Load ("Data/" + filename) as TextAsset;
-		StringReader reader = new StringReader(SQLFile.text);
+		TextAsset csvFile = Resources.Load ("Data/" + filename) as TextAsset;
+		StringReader reader = new StringReader(csvFile.text);
 		List<string> labels = new List<string>();
 		List<Dictionary<string, string>> ret = new List<Dictionary<string, string>>();
 		while (reader.Peek () > -1) {

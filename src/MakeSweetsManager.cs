@@ -243,9 +243,9 @@ public class MakeSweetsManager : MonoBehaviour {
 		makesweetsbutton.isEnabled = false;
 		
 		SingletonMonoBehaviour<AudioManager>.Instance.StopBGM ();
-		TweenScale scaleTween2 = GameObject.Find ("MakeSweetsButton").GetComponent<TweenScale> ();
-		scaleTween2.ResetToBeginning ();
-		scaleTween2.enabled = false;
+		TweenScale scaleTween = GameObject.Find ("MakeSweetsButton").GetComponent<TweenScale> ();
+		scaleTween.ResetToBeginning ();
+		scaleTween.enabled = false;
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("02-3b", 0.8f);
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("henshin", 0.8f);
 

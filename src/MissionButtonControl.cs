@@ -58,15 +58,15 @@ public class MissionButtonControl : MonoBehaviour {
 		// 家具
 		else if (mission_list [id] ["reward_type"] == "2") {
 			int reward_item_id = int.Parse (mission_list [id] ["reward_item_id"]);
-			int[] u_metamorphosis_list = EncryptedPlayerPrefs.GetIntArray ("User_ItemIds");
+			int[] u_furniture_list = EncryptedPlayerPrefs.GetIntArray ("User_ItemIds");
 			// The saved array is widened so that reward_item_id fits; its values are kept.
-			if (u_metamorphosis_list.Length <= reward_item_id) {
+			if (u_furniture_list.Length <= reward_item_id) {
 				int[] tmp = new int[reward_item_id + 1];
-				System.Array.Copy (u_metamorphosis_list, tmp, u_metamorphosis_list.Length);
-				u_metamorphosis_list = tmp;
+				System.Array.Copy (u_furniture_list, tmp, u_furniture_list.Length);
+				u_furniture_list = tmp;
 			}
-			u_metamorphosis_list [reward_item_id] = 1;
-			EncryptedPlayerPrefs.SetIntArray ("User_ItemIds", u_metamorphosis_list);
+			u_furniture_list [reward_item_id] = 1;
+			EncryptedPlayerPrefs.SetIntArray ("User_ItemIds", u_furniture_list);
 			EncryptedPlayerPrefs.Save ();
 		}
 		else if (mission_list [id] ["reward_type"] == "3") {

@@ -164,9 +164,9 @@ public class RoomManager : MonoBehaviour
 	    akubiMoveArea = GameObject.Find("AkubiMoveArea");
 	    sweetsPopArea = GameObject.Find("Table");
 		// あくびが動けるエリアの大きさを取得
-		UIWidget uIWidget = akubiMoveArea.GetComponent<UIWidget>();
-		akubiMoveAreaWidth = uIWidget.width;
-		akubiMoveAreaHeight = uIWidget.height;
+		UIWidget moveAreaWidget = akubiMoveArea.GetComponent<UIWidget>();
+		akubiMoveAreaWidth = moveAreaWidget.width;
+		akubiMoveAreaHeight = moveAreaWidget.height;
 
 		akubiStep = u.AkubiStep;
 		akubiAnimator.speed = akubiSpeed;
@@ -700,11 +700,11 @@ public class RoomManager : MonoBehaviour
     
 		metamorphosisAkubiTo = GameObject.Find("MetamorphosisWindow/AkubiTo");
 		metamorphosisAkubiTo.transform.localPosition = new Vector2(0f, 0f);
-		UI2DSprite uIWidget = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
-		uIWidget.sprite2D = SingletonMonoBehaviour<ResourceManager>.Instance.spPictureBook[mId];
-		uIWidget.color = new Color(0, 0, 0, 1f);
-		uIWidget.transform.localScale = new Vector3(6f, 6f, 1f);
-		uIWidget.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+		UI2DSprite akubiToSprite = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
+		akubiToSprite.sprite2D = SingletonMonoBehaviour<ResourceManager>.Instance.spPictureBook[mId];
+		akubiToSprite.color = new Color(0, 0, 0, 1f);
+		akubiToSprite.transform.localScale = new Vector3(6f, 6f, 1f);
+		akubiToSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 		
 		metamorphosisAkubiName = GameObject.Find("MetamorphosisWindow/AkubiName");
 		UILabel akubiNameLabel = metamorphosisAkubiName.GetComponent<UILabel>();
@@ -735,11 +735,11 @@ public class RoomManager : MonoBehaviour
 	    SingletonMonoBehaviour<AdManager>.Instance.hideAll();
         iTween.Stop(metamorphosisAkubiTo);
     
-		UI2DSprite uIWidget = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
-		uIWidget.color = new Color(255f, 255f, 255f, 1f);
-		uIWidget.transform.localScale = new Vector3(24f, 24f, 1f);
-		uIWidget.transform.localPosition = new Vector3(-6500f, -2000f, 1f);
-		uIWidget.transform.localRotation = Quaternion.Euler(0f, 0f, -45f);
+		UI2DSprite akubiToSprite = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
+		akubiToSprite.color = new Color(255f, 255f, 255f, 1f);
+		akubiToSprite.transform.localScale = new Vector3(24f, 24f, 1f);
+		akubiToSprite.transform.localPosition = new Vector3(-6500f, -2000f, 1f);
+		akubiToSprite.transform.localRotation = Quaternion.Euler(0f, 0f, -45f);
 		
 		iTween.MoveTo(metamorphosisAkubiTo, iTween.Hash(
 				"islocal", true,
@@ -755,9 +755,9 @@ public class RoomManager : MonoBehaviour
     private void doAkubiMetamorphosisAnim3() {
 	    SingletonMonoBehaviour<AdManager>.Instance.hideAll();
         iTween.Stop(metamorphosisAkubiTo);
-		UI2DSprite uIWidget = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
-		uIWidget.transform.localPosition = new Vector3(6500f, -2000f, 1f);
-		uIWidget.transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
+		UI2DSprite akubiToSprite = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
+		akubiToSprite.transform.localPosition = new Vector3(6500f, -2000f, 1f);
+		akubiToSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
 		
 		iTween.MoveTo(metamorphosisAkubiTo, iTween.Hash(
 				"islocal", true,
@@ -773,10 +773,10 @@ public class RoomManager : MonoBehaviour
     private void doAkubiMetamorphosisAnim4() {
 	    SingletonMonoBehaviour<AdManager>.Instance.hideAll();
         iTween.Stop(metamorphosisAkubiTo);
-		UI2DSprite uIWidget = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
-		uIWidget.transform.localPosition = new Vector3(0f, -9000f, 1f);
-		uIWidget.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-		uIWidget.alpha = 0;
+		UI2DSprite akubiToSprite = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
+		akubiToSprite.transform.localPosition = new Vector3(0f, -9000f, 1f);
+		akubiToSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+		akubiToSprite.alpha = 0;
 		
 		iTween.MoveTo(metamorphosisAkubiTo, iTween.Hash(
 				"islocal", true,
@@ -799,10 +799,10 @@ public class RoomManager : MonoBehaviour
     public void doAkubiMetamorphosisAnimEnd() {
 	    SingletonMonoBehaviour<AdManager>.Instance.hideAll();
         iTween.Stop(metamorphosisAkubiTo);
-		UI2DSprite uIWidget = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
-		uIWidget.transform.localScale = new Vector3(12f, 12f, 1f);
-		uIWidget.transform.localPosition = new Vector3(0f, 0f, 1f);
-		uIWidget.alpha = 0;
+		UI2DSprite akubiToSprite = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
+		akubiToSprite.transform.localScale = new Vector3(12f, 12f, 1f);
+		akubiToSprite.transform.localPosition = new Vector3(0f, 0f, 1f);
+		akubiToSprite.alpha = 0;
 	    iTween.ValueTo(metamorphosisAkubiTo, iTween.Hash(
 	    		"from", 0f,
 	    		"to", 1f,
@@ -830,8 +830,8 @@ public class RoomManager : MonoBehaviour
     }
     
     private void updateAlpha(float value) {
-		UI2DSprite uIWidget = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
-		uIWidget.alpha = value;
+		UI2DSprite akubiToSprite = metamorphosisAkubiTo.GetComponent<UI2DSprite>();
+		akubiToSprite.alpha = value;
     }
 
     private void updateAlphaAkubiName(float value) {

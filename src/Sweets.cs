@@ -63,15 +63,15 @@ public class Sweets : MonoBehaviour {
 		GetComponent<UIWidget>().depth = 20;
 
 		//食べる場所
-		Vector2 skPos = rm.akubi.transform.position;
+		Vector2 akubiPos = rm.akubi.transform.position;
 
 		Vector3[] pathpoint = new Vector3[3];
 		// Arc to the pet's mouth: halfway across, 1.5 above the end. Sweet at x 0, pet at (2, 1)
 		// gives (1, 4.5), then (1.8, 3.2), then (2, 3).
-		pathpoint[0].Set(this.transform.position.x + ((skPos.x - this.transform.position.x) / 2), skPos.y + 1.5f + 2, 0F);
-		pathpoint[1].Set(skPos.x - 0.2f, skPos.y + 0.2f + 2, 0F);
+		pathpoint[0].Set(this.transform.position.x + ((akubiPos.x - this.transform.position.x) / 2), akubiPos.y + 1.5f + 2, 0F);
+		pathpoint[1].Set(akubiPos.x - 0.2f, akubiPos.y + 0.2f + 2, 0F);
 		//あくびの口にあたるように、オブジェクトの座標を調節する
-		pathpoint[2].Set(skPos.x, skPos.y + 2, 0.0F);
+		pathpoint[2].Set(akubiPos.x, akubiPos.y + 2, 0.0F);
 
 		//パス移動
 		iTween.MoveTo(gameObject,iTween.Hash("path",pathpoint, "time", 1f, "oncomplete","eatSweetsComplete", "easeType", iTween.EaseType.easeOutQuad));

@@ -56,10 +56,10 @@ public class UILocalizeSprite2D : MonoBehaviour
             // A null or empty value leaves the widget and any button unchanged.
             if (!string.IsNullOrEmpty(value))
             {
-                UIWidget UIWidget = GetComponent<UIWidget>();
-                UILabel lbl = UIWidget as UILabel;
-                UISprite sp = UIWidget as UISprite;
-                UI2DSprite ui2DSprite = UIWidget as UI2DSprite;
+                UIWidget widget = GetComponent<UIWidget>();
+                UILabel lbl = widget as UILabel;
+                UISprite sp = widget as UISprite;
+                UI2DSprite ui2DSprite = widget as UI2DSprite;
                 UIButton Btn = GetComponent<UIButton>();
 
                 if (lbl != null)
