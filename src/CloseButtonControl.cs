@@ -16,8 +16,7 @@ public class CloseButtonControl : MonoBehaviour {
     {
         // The manager is looked up in Start, so this fails if it is clicked before Start has run
         // or if no GameManager exists.
-        bool resultFlag = makesweetsmanager.result_flag;
-        if (resultFlag)
+        if (makesweetsmanager.result_flag)
         {
             Application.LoadLevel("Room");
         }

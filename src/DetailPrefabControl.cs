@@ -31,7 +31,7 @@ public class DetailPrefabControl : MonoBehaviour {
 		
 		// Picture book sprites come in sheets of four: id 5 gives ceil(6/4)=2, sheet
 		// picture_book_2, sprite picture_book_1_5.
-		int file_id = (int)System.Math.Ceiling((double)((id + 1)/4f));
+		int file_id = (int)System.Math.Ceiling((id + 1)/4f);
 		string file_name = "picture_book_" + file_id;
 		string sp_name = "picture_book_1_" + id;
 		Sprite resource_sprite = DataManager.GetSprite ("Sprites/" + file_name, sp_name);

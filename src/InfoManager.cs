@@ -36,8 +36,7 @@ public class InfoManager : MonoBehaviour {
 	private bool isStart = true;
 	void Start ()
 	{
-		AdManager am = SingletonMonoBehaviour<AdManager>.Instance;
-		am.ga.analytics.TrackAppview("Screen_Info");
+		SingletonMonoBehaviour<AdManager>.Instance.ga.analytics.TrackAppview("Screen_Info");
 
 		this.am = SingletonMonoBehaviour<AudioManager>.Instance;
 		this.am.load();

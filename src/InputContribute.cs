@@ -1,9 +1,6 @@
 using UnityEngine;
 
 public class InputContribute : MonoBehaviour {
-	
-	public InputContribute(){
-	}
 
 	public void Input_Change(){
 		GameObject GameManager = GameObject.Find ("GameManager");

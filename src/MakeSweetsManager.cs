@@ -435,9 +435,9 @@ public class MakeSweetsManager : MonoBehaviour {
 					// Batches are limited by the scarcer ingredient. Owning 7 and 5 with a recipe
 					// needing 2 and 1 gives min(3, 5) = 3 batches, leaving 1 and 2. Recipe
 					// quantities must be nonzero.
-					match_num = (int)(select1_num / data_select1_num);
-					if (match_num > (int)(select2_num / data_select2_num)) {
-						match_num = (int)(select2_num / data_select2_num);
+					match_num = select1_num / data_select1_num;
+					if (match_num > select2_num / data_select2_num) {
+						match_num = select2_num / data_select2_num;
 					}
 
 					after_num1 = select1_num - match_num * data_select1_num;
@@ -472,9 +472,9 @@ public class MakeSweetsManager : MonoBehaviour {
 
 					Dictionary<string,string> temp = new Dictionary<string,string>(data);
 
-					match_num = (int)(select1_num / data_select2_num);
-					if (match_num > (int)(select2_num / data_select1_num)) {
-						match_num = (int)(select2_num / data_select1_num);
+					match_num = select1_num / data_select2_num;
+					if (match_num > select2_num / data_select1_num) {
+						match_num = select2_num / data_select1_num;
 					}
 
 					after_num1 = select1_num - match_num * data_select2_num;

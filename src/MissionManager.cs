@@ -42,7 +42,7 @@ public class MissionManager : MonoBehaviour {
 
 
 		for (int i = 0; i < m_mission_list.Count; i++) {
-			GameObject prefab = (GameObject)NGUITools.AddChild(this.table, this.MissionWindowPrefab);
+			GameObject prefab = NGUITools.AddChild(this.table, this.MissionWindowPrefab);
 			MissionPrefabControl childScript = prefab.GetComponent<MissionPrefabControl> ();
 
 			childScript.id = int.Parse(m_mission_list[i] ["id"]);
@@ -78,7 +78,7 @@ public class MissionManager : MonoBehaviour {
 			}else if(m_mission_list[i] ["reward_type"] == "2"){
 				// Furniture sprites come in sheets of nine. Example: reward_item_id 10 gives
 				// ceil(11/9)=2, sheet furniture_2, sprite furniture_2_1.
-				file_id = (int)System.Math.Ceiling((double)((int.Parse(m_mission_list[i] ["reward_item_id"]) + 1)/9f));
+				file_id = (int)System.Math.Ceiling((int.Parse(m_mission_list[i] ["reward_item_id"]) + 1)/9f);
 				file_name = "furniture_"+file_id;
 				sp_name = file_name+ "_" + (int.Parse(m_mission_list[i] ["reward_item_id"]) - ((file_id-1)*9f));
 				resource_sprite = DataManager.GetSprite ("Sprites/" + file_name, sp_name);
@@ -115,7 +115,7 @@ public class MissionManager : MonoBehaviour {
 
 		UILabel percent_label = GameObject.Find("PercentLabel").GetComponent<UILabel>();
 		// Rounds up, e.g. 1 of 3 complete shows 34%. With no missions this divides by zero.
-		int percent = (int)System.Math.Ceiling((double)(complete_num * 100f/m_mission_list.Count));
+		int percent = (int)System.Math.Ceiling(complete_num * 100f/m_mission_list.Count);
 		percent_label.text = percent + "%";
 
 		Change_list (now_mission_type);

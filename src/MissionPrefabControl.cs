@@ -70,7 +70,7 @@ public class MissionPrefabControl : MonoBehaviour {
 			resource_sprite = DataManager.GetSprite ("Sprites/" + file_name, sp_name);
 			target_sprite.sprite2D = resource_sprite;
 		}else if(m_mission_list [id] ["reward_type"] == "2"){
-			file_id = (int)System.Math.Ceiling((double)((int.Parse(m_mission_list [id] ["reward_item_id"]) + 1)/9f));
+			file_id = (int)System.Math.Ceiling((int.Parse(m_mission_list [id] ["reward_item_id"]) + 1)/9f);
 			file_name = "furniture_"+file_id;
 			sp_name = file_name+ "_" + (int.Parse(m_mission_list [id] ["reward_item_id"]) - ((file_id-1)*9f));
 			resource_sprite = DataManager.GetSprite ("Sprites/" + file_name, sp_name);

@@ -38,7 +38,7 @@ public class PictureBookManager : MonoBehaviour {
 		int complete_num = 0;
 
 		for (int i = 0; i < u_metamorphosis_list.Length; i++) {
-			GameObject prefab = (GameObject)NGUITools.AddChild(grid, this.DetailWindowPrefab);
+			GameObject prefab = NGUITools.AddChild(grid, this.DetailWindowPrefab);
 			DetailPrefabControl childScript = prefab.GetComponent<DetailPrefabControl> ();
 			int _temp_id = int.Parse(m_metamorphosis_list[i] ["id"]);
 			childScript.id = _temp_id;
@@ -46,7 +46,7 @@ public class PictureBookManager : MonoBehaviour {
 			// 変身を体験しているか確認して表示
 			if(u_metamorphosis_list[i] == 1){
 				complete_num++;
-				int file_id = (int)System.Math.Ceiling((double)((_temp_id + 1)/4f));
+				int file_id = (int)System.Math.Ceiling((_temp_id + 1)/4f);
 				string file_name = "picture_book_" + file_id;
 				string sp_name = "picture_book_1_" + m_metamorphosis_list[i]["id"];
 				Sprite resource_sprite = DataManager.GetSprite ("Sprites/" + file_name, sp_name);

@@ -54,9 +54,8 @@ public class SweetsButtonControl : MonoBehaviour {
 		ts.PlayReverse ();
 		msm.Mask.SetActive (false);
 
-		int flag = 0;
 		// Sent as 0 after the recipe popup has been reversed and the mask hidden.
-		gamemanager.SendMessage ("Change_ingredients", flag);
+		gamemanager.SendMessage ("Change_ingredients", 0);
 
 
 	}
