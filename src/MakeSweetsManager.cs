@@ -214,7 +214,7 @@ public class MakeSweetsManager : MonoBehaviour {
 		}
 
 		//所持種類数よりページ数を計算（小数点切り上げ）する
-		ingredient_max_page = (int)Math.Ceiling((double)materialCount / 10);
+		ingredient_max_page = (int)Math.Ceiling((double)materialCount / ingredient_limit);
 
 		//Sweets
 		m_sweets_list = DataManager.GetDataWithLabel ("m_sweets");
